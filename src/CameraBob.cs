@@ -64,7 +64,7 @@ public class CameraBob : MonoBehaviour
         {
             multiplier = m_CrouchMultiplier;
         }
-        else if (m_PlayerController.CurrentSpeed > m_PlayerController.RunSpeed)
+        else if (m_PlayerController.CurrentSpeed >= m_PlayerController.RunSpeed)
         {
             multiplier = m_RunMultiplier;
         }

@@ -61,6 +61,7 @@ public abstract class Mask : MonoBehaviour
         m_MaskHandler.CanToggle = false;
 
         m_MaskOnPanel.SetActive(true);
+        m_MaskAnimator.SetBool(m_MaskOnBoolName, on);
 
         // The effect switches at the midpoint so it changes while the panel covers the screen.
         yield return new WaitForSeconds(m_MaskOnAnimationTime / 2);

@@ -27,6 +27,12 @@ public abstract class Pickup : MonoBehaviour
 	
 	[Header("Audio Settings")]
 	[SerializeField] private AudioClip m_PickupClip;
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.GetComponent<Player>() != null)
+			PickUp();
+	}
 	
 	public virtual void PickUp()
 	{

@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine: keyboard, mouse and controller input, set by the host.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None, Escape, Space, Return, Tab, LeftShift, RightShift, LeftControl, RightControl,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Mouse0, Mouse1, Mouse2,
+        JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
+        JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+
+        /// <summary>True only on the frame the key goes down.</summary>
+        public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldLastFrame.Contains(key);
+
+        /// <summary>0 for an axis nobody set.</summary>
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down)
+                held.Add(key);
+            else
+                held.Remove(key);
+        }
+
+        internal static void EndFrame()
+        {
+            heldLastFrame.Clear();
+            heldLastFrame.UnionWith(held);
+        }
+
+        internal static void Clear()
+        {
+            held.Clear();
+            heldLastFrame.Clear();
+            axes.Clear();
+        }
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState;
+    }
+}
