@@ -29,8 +29,9 @@ namespace UnityEngine
 
         internal static void SetKey(KeyCode key, bool down)
         {
-            if (down)
-                held.Add(key);
+            // A key pressed again before any frame saw it released still goes down anew.
+            if (down && held.Add(key))
+                heldLastFrame.Remove(key);
             else
                 held.Remove(key);
         }
