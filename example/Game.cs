@@ -94,6 +94,8 @@ public class Game
             if (go.GetComponent<Renderer>() is Renderer renderer && renderer != null)
                 state[go.name + " renderer"] = renderer.enabled ? "on" : "off";
         }
+        state["AudioListener volume"] = AudioListener.volume.ToString(CultureInfo.InvariantCulture);
+        state["Quality level"] = QualitySettings.GetQualityLevel().ToString();
         state["Player position"] = Find("Player")?.transform.position.ToString();
         return state;
     }
