@@ -283,14 +283,14 @@ public class GameManager : MonoBehaviour
         SetBestScores();
     }
     /// <summary>
-    /// Each stored best is replaced only when the new run beats it; a stored value of zero or less
-    /// counts as no record for time and deaths.
+    /// Each stored best is replaced only when the new run beats it; a stored time of zero or less,
+    /// or no stored deaths, counts as no record.
     /// </summary>
     void SetBestScores()
     {
         int playerBestGold = SaveSystem.Load(m_BestGoldAmountData);
         float playerBestTime = SaveSystem.LoadSpecial(m_BestPlayTimeData);
-        int playerBestDeaths = SaveSystem.Load(m_BestDeathsData);
+        int playerBestDeaths = SaveSystem.Load(m_BestDeathsData, -1);
         int playerBestRankScore = SaveSystem.Load(m_BestScoreData);
 
         if (InventoryManager.Instance.TotalGoldAmount > playerBestGold)
@@ -305,8 +305,8 @@ public class GameManager : MonoBehaviour
             SaveSystem.SaveSpecial(m_BestPlayTimeData, m_PlayTime);
         }
 
-        // Zero counts as unset, so a zero-death run always overwrites the stored best deaths.
-        if (playerBestDeaths <= 0 || m_Deaths < playerBestDeaths)
+        // Nothing stored loads as -1, so a stored zero-death best is kept.
+        if (playerBestDeaths < 0 || m_Deaths < playerBestDeaths)
         {
             SaveSystem.Save(m_BestDeathsData, m_Deaths);
         }
