@@ -35,8 +35,6 @@ namespace UnityEngine
                 Host.Sync();
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy && !destroyed;
     }
 
     public class MonoBehaviour : Behaviour

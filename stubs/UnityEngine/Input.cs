@@ -5,12 +5,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Escape, Space, Return, Tab, LeftShift, RightShift, LeftControl, RightControl,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Mouse0, Mouse1, Mouse2,
-        JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
-        JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+        None, Escape, LeftShift, LeftControl, F, Q, R, Alpha1, Alpha2, Alpha3, Mouse0, Mouse1,
+        JoystickButton2, JoystickButton4, JoystickButton5, JoystickButton7
     }
 
     public static class Input

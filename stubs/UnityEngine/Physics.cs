@@ -10,7 +10,7 @@ namespace UnityEngine
         public bool isTrigger;
 
         /// <summary>The box's full size, centred on the transform.</summary>
-        public Vector3 size = Vector3.one;
+        public Vector3 size = new Vector3(1, 1, 1);
 
         /// <summary>Distance along the ray to the box, or -1 when the ray misses it or starts inside it.</summary>
         internal float Intersect(Ray ray)
@@ -39,21 +39,18 @@ namespace UnityEngine
 
     public class BoxCollider : Collider { }
 
-    public enum CollisionFlags { None = 0, Below = 4 }
-
     public class CharacterController : Collider
     {
         public bool isGrounded { get; private set; }
 
         /// <summary>Moves the transform; the floor at y = 0 stops it and grounds it.</summary>
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             Vector3 target = transform.position + motion;
             isGrounded = target.y <= 0f;
             if (isGrounded)
                 target.y = 0f;
             transform.position = target;
-            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
     }
 
