@@ -96,7 +96,8 @@ public class Game
         }
         state["AudioListener volume"] = AudioListener.volume.ToString(CultureInfo.InvariantCulture);
         state["Quality level"] = QualitySettings.GetQualityLevel().ToString();
-        state["Player position"] = Find("Player")?.transform.position.ToString();
+        if (Find("Player") is GameObject player)
+            state["Player position"] = player.transform.position.ToString();
         return state;
     }
 }
