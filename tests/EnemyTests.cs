@@ -1,19 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>Enemy, risk zones and jumpscares (EnemyManager), story and tutorial panels.</summary>
 public class EnemyTests
 {
-    static bool Shown(string name) => Game.Find(name).activeSelf;
     static bool InState(string state) => Game.Get<Animator>("Enemy").GetCurrentAnimatorStateInfo(0).IsName(state);
     static AudioSource Music => AudioManager.Instance.GameActionMusicAudioSource;
-
-    static Game Start()
-    {
-        var game = new Game();
-        game.Do("wait 2");
-        return game;
-    }
 
     [Fact]
     public void TreasuresInARiskZoneBringTheEnemyOutWithTheActionMusic()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The scripts keep static Instances, so tests run one after another, each on a fresh level.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,8 +11,7 @@ public class HostTests
     [Fact]
     public void EscapeOpensAndClosesThePauseMenu()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         var player = Game.Get<PlayerController>("Player");
         Assert.True(player.CanMove);
 
@@ -34,8 +34,7 @@ public class HostTests
     [Fact]
     public void AudioDoorAndDisableTriggersActAndAreSpent()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         game.Do("touch AudioTrigger");
         var ambient = AudioManager.Instance.AmbientSoundAudioSource;
         Assert.Equal("WindClip", ambient.clip.name);

@@ -1,21 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>The player's items (flashlight, weapon, ammo, treasure, masks) and moving and looking.</summary>
 public class PlayerTests
 {
-    static Game Start()
-    {
-        var game = new Game();
-        game.Do("wait 2");
-        return game;
-    }
-
-    static bool Shown(string name) => Game.Find(name).activeSelf;
-
-    static string Text(string name) => Game.Get<TMPro.TextMeshProUGUI>(name).text;
-
     static bool[] MasksOn() => InventoryManager.Instance.MaskHandler.IsMaskOn.ToArray();
 
     [Fact]

@@ -1,14 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>Level start, settings, scene loads, checkpoints, retry and victory.</summary>
 public class ProgressTests
 {
-    static bool Shown(string name) => Game.Find(name).activeSelf;
-
-    static string Text(string name) => Game.Get<TMPro.TextMeshProUGUI>(name).text;
-
     static float Alpha => Game.Get<CanvasGroup>("BlackScreen").alpha;
 
     [Fact]
@@ -32,8 +29,7 @@ public class ProgressTests
     [Fact]
     public void SettingsAreStoredAndAppliedByTheNextLevel()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         Assert.Equal(3, QualitySettings.GetQualityLevel());
         game.Do("send SettingsManager ToggleMute");
         game.Do("send SettingsManager SetGraphicsQuality 1");
@@ -57,8 +53,7 @@ public class ProgressTests
     [Fact]
     public void LoadSceneFadesOutRebuildsTheLevelAndFadesIn()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         Assert.Equal(0f, Alpha);
         Assert.False(Shown("BlackScreen"));
         game.Do("send GameManager PlayUISound");
@@ -95,8 +90,7 @@ public class ProgressTests
     [Fact]
     public void CheckpointShowsSaveImageClosesDoorsAndDespawnsTheEnemy()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         game.Do("touch DoorTrigger");
         game.Do("send EnemyManager FirstEnemySpawn");
         game.Do("touch CheckPoint");
@@ -115,8 +109,7 @@ public class ProgressTests
     [Fact]
     public void RetryAfterDefeatRestoresTheLastCheckpoint()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         foreach (string line in new[] { "FlashlightPickup", "WeaponPickup", "TreasurePickup0", "LevelMaskPickup", "AudioTrigger", "wait 1.3", "CheckPoint", "TreasurePickup1", "AmmoPickup", "DisableTrigger" })
             game.Do(line.StartsWith("wait") ? line : "touch " + line);
         Assert.Equal(10, InventoryManager.Instance.TotalGoldAmount);
@@ -146,8 +139,7 @@ public class ProgressTests
     [Fact]
     public void VictoryShowsTheFinalScoresAndKeepsTheBest()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         game.Do("touch TreasurePickup0");
         game.Do("touch TreasurePickup1");
         game.Do("wait 3");
@@ -189,8 +181,7 @@ public class ProgressTests
     [Fact]
     public void RankRuleMeetsEachTargetAtItsBoundAndNeverStoresZero()
     {
-        var game = new Game();
-        game.Do("wait 2");
+        var game = Start();
         var manager = GameManager.Instance;
         foreach (var (gold, time, deaths, rank) in new[] { (50, 900f, 0, "S"), (50, 900f, 1, "A"), (49, 900f, 3, "B"), (50, 901f, 4, "C"), (0, 901f, 4, "D") })
         {
