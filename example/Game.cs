@@ -7,8 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The host's side of a run: starts the level, plays one command a line into it and tells what
-/// changed (objects shown or hidden, texts, sounds, renderers, the player's position) and what the
-/// game logged.
+/// changed (objects shown or hidden, texts, sounds, renderers, animators, the player's and the enemy's
+/// positions, the view) and what the game logged.
 /// </summary>
 public class Game
 {
@@ -32,7 +32,10 @@ public class Game
         output.Clear();
         var before = Snapshot();
         string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length > 0 && !Run(words))
+        bool understood;
+        try { understood = words.Length == 0 || Run(words); }
+        catch (Exception e) when (e is FormatException or OverflowException or InvalidCastException or IndexOutOfRangeException) { understood = false; }
+        if (!understood)
             output.Add("? " + line.Trim());
         foreach (var (key, value) in Snapshot())
         {
@@ -48,15 +51,23 @@ public class Game
         switch (w[0])
         {
             case "key" when w.Length >= 2 && Enum.TryParse(w[1], out KeyCode key):
+                float pressed = Seconds(2);
                 Host.SetKey(key, true);
-                Host.Run(Seconds(2));
+                Host.Run(pressed);
                 Host.SetKey(key, false);
+                return true;
+            case "hold" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode held):
+                Host.SetKey(held, true);
+                return true;
+            case "release" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode released):
+                Host.SetKey(released, false);
                 return true;
             case "axis" when w.Length >= 3:
                 string axis = string.Join(" ", w.Skip(1).TakeWhile(s => !float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _)));
                 int at = axis.Split(' ').Length + 1;
-                Host.SetAxis(axis, float.Parse(w[at], CultureInfo.InvariantCulture));
-                Host.Run(Seconds(at + 1));
+                float value = float.Parse(w[at], CultureInfo.InvariantCulture), set = Seconds(at + 1);
+                Host.SetAxis(axis, value);
+                Host.Run(set);
                 Host.SetAxis(axis, 0f);
                 return true;
             case "wait" when w.Length == 2:
@@ -93,11 +104,21 @@ public class Game
                 state[go.name + " sound"] = audio.isPlaying ? $"playing {audio.clip?.name}".TrimEnd() : "stopped";
             if (go.GetComponent<Renderer>() is Renderer renderer && renderer != null)
                 state[go.name + " renderer"] = renderer.enabled ? "on" : "off";
+            if (go.GetComponent<Animator>() is Animator animator && animator != null)
+                state[go.name + " animator"] = animator.Describe();
         }
         state["AudioListener volume"] = AudioListener.volume.ToString(CultureInfo.InvariantCulture);
         state["Quality level"] = QualitySettings.GetQualityLevel().ToString();
         if (Find("Player") is GameObject player)
+        {
             state["Player position"] = player.transform.position.ToString();
+            Vector3 look = Find("Camera").transform.forward, body = player.transform.forward;
+            state["View"] = $"pitch {Degrees(-Math.Asin(Mathf.Clamp(look.y, -1f, 1f)))}, yaw {Degrees(Math.Atan2(body.x, body.z))}";
+        }
+        if (Find("Enemy") is GameObject enemy && enemy.activeSelf)
+            state["Enemy position"] = enemy.transform.position.ToString();
         return state;
     }
+
+    static int Degrees(double radians) => (int)Math.Round(radians * 180 / Math.PI);
 }

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Starts the level and reads commands from standard input, one a line (# starts a comment):
-/// key NAME [SECONDS], axis NAME VALUE [SECONDS], wait SECONDS, touch OBJECT, send OBJECT METHOD [ARG].
+/// key NAME [SECONDS], hold NAME, release NAME, axis NAME VALUE [SECONDS], wait SECONDS, touch OBJECT, send OBJECT METHOD [ARG].
 /// </summary>
 public static class Program
 {

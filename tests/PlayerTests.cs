@@ -223,23 +223,25 @@ public class PlayerTests
         var game = Start();
         var player = Game.Find("Player").transform;
         var controller = Game.Get<PlayerController>("Player");
-        float Walk(params KeyCode[] keys)
+        float Walk()
         {
-            foreach (var key in keys)
-                Host.SetKey(key, true);
             float z = player.position.z;
             game.Do("axis Vertical 1 1");
-            foreach (var key in keys)
-                Host.SetKey(key, false);
             return player.position.z - z;
         }
 
         Assert.Equal(3f, Walk(), 2);
-        Assert.Equal(5f, Walk(KeyCode.LeftShift), 2);
+        game.Do("hold LeftShift");
+        Assert.Equal(5f, Walk(), 2);
         Assert.Equal(controller.RunSpeed, controller.CurrentSpeed);
-        Assert.Equal(1.5f, Walk(KeyCode.LeftControl), 2);
+        game.Do("hold LeftShift");
+        Assert.Equal(5f, Walk(), 2);
+        game.Do("hold LeftControl");
+        Assert.Equal(1.5f, Walk(), 2);
         Assert.True(controller.IsCrouching);
-        Assert.Equal(1.5f, Walk(KeyCode.LeftShift, KeyCode.LeftControl), 2);
+        game.Do("release LeftShift");
+        Assert.Equal(1.5f, Walk(), 2);
+        game.Do("release LeftControl");
         Assert.Equal(3f, Walk(), 2);
         Assert.False(controller.IsCrouching);
         Assert.Empty(Host.Errors);

@@ -2,6 +2,7 @@
 // enters the state of that name (or queues it while another clip plays); each state lasts a fixed
 // clip length and then returns to the entry state. No animation graph.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -33,6 +34,9 @@ namespace UnityEngine
             if (queued == name)
                 queued = null;
         }
+
+        /// <summary>For the host: the current state, then the bools that are true ("Entry, Open").</summary>
+        public string Describe() => string.Join(", ", bools.Where(b => b.Value).Select(b => b.Key).Prepend(state));
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
 

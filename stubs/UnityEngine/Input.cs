@@ -25,11 +25,12 @@ namespace UnityEngine
 
         internal static void SetKey(KeyCode key, bool down)
         {
-            // A key pressed again before any frame saw it released still goes down anew.
-            if (down && held.Add(key))
-                heldLastFrame.Remove(key);
-            else
+            // A key pressed again before any frame saw it released still goes down anew; one still
+            // held stays held.
+            if (!down)
                 held.Remove(key);
+            else if (held.Add(key))
+                heldLastFrame.Remove(key);
         }
 
         internal static void EndFrame()
