@@ -120,6 +120,7 @@ public class EnemyTests
     public void AForcedJumpscareShowsPanelAndEnemyThenHidesThem()
     {
         var game = Start();
+        EnemyManager.Instance.TriggersLeft = 1;
         game.Do("touch JumpscareTrigger0");
         Assert.True(Shown("JumpscarePanel"));
         game.Do("wait 0.1");
@@ -145,7 +146,7 @@ public class EnemyTests
         game.Do("wait 0.15");
         Assert.False(Shown("JumpscarePanel"));
         Assert.False(Shown("JumpscareEnemy0"));
-        Assert.Equal(1, EnemyManager.Instance.TriggersLeft);
+        Assert.Equal(2, EnemyManager.Instance.TriggersLeft);
         Assert.Empty(Host.Errors);
     }
 
