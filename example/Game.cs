@@ -120,5 +120,5 @@ public class Game
         return state;
     }
 
-    static int Degrees(double radians) => (int)Math.Round(radians * 180 / Math.PI);
+    static int Degrees(double radians) => (int)Math.Round(radians / Mathf.Deg2Rad);
 }

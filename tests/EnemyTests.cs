@@ -108,10 +108,10 @@ public class EnemyTests
         game.Do("touch RiskZoneEnter");
         Assert.True(Shown("EnemyRiskUI"));
         game.Do("touch TreasurePickup0");
-        Assert.Equal("50%", Game.Get<TMPro.TextMeshProUGUI>("EnemyRiskText").text);
+        Assert.Equal("50%", Text("EnemyRiskText"));
         game.Do("touch RiskZoneExit");
         Assert.False(Shown("EnemyRiskUI"));
-        Assert.Equal("0%", Game.Get<TMPro.TextMeshProUGUI>("EnemyRiskText").text);
+        Assert.Equal("0%", Text("EnemyRiskText"));
         Assert.False(EnemyManager.Instance.EnemyRiskActive);
         Assert.Empty(Host.Errors);
     }
