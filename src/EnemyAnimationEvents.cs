@@ -14,6 +14,11 @@ public class EnemyAnimationEvents : MonoBehaviour
     public void EnableHitbox()
     {
         m_AttackCollider.enabled = true;
+
+        // Restarting the hitbox script runs its OnEnable, which re-arms it for this swing.
+        Behaviour hitbox = m_AttackCollider.GetComponent<EnemyAttackHitbox>();
+        hitbox.enabled = false;
+        hitbox.enabled = true;
     }
 
     /// <summary>

@@ -209,6 +209,8 @@ public class EnemyController : MonoBehaviour
     /// </summary>
     private void ResetAnimatorStates()
     {
+        if (m_Animator == null) return;
+
         m_Animator.SetBool(m_WalkBoolName, false);
         m_Animator.ResetTrigger(m_AttackTriggerName);
         m_Animator.ResetTrigger(m_HitTriggerName);

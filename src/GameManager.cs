@@ -254,6 +254,8 @@ public class GameManager : MonoBehaviour
     //Victory
     public void Victory()
     {
+        // Pausing is blocked, as on death, so closing the menu cannot give control back.
+        m_CanPause = false;
         StopPlayTime();
 
         // Final texts are filled before the wait so the panel is ready when shown;

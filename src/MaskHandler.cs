@@ -56,18 +56,19 @@ public class MaskHandler : MonoBehaviour
             if (InventoryManager.Instance.MasksFound[i])
             {
                 togglePressed[i] = Input.GetKeyDown(m_ToggleMaskKeys[i]);
+                bool wasControllerPressed = toggleControllerPressed[i];
                 toggleControllerPressed[i] = false;
                 try
                 {
-                    // GetAxis is level-based, not edge-based, so holding the pad past 0.5 toggles
-                    // the mask every frame.
+                    // GetAxis is level-based, not edge-based, so the last reading is kept and only
+                    // the frame the pad passes 0.5 toggles the mask.
                     toggleControllerPressed[i] = Input.GetAxis(m_ToggleMaskAxes[i]) > m_ControllerAxisPressMinimumValue;
                 }
                 catch
                 {
                 }
                 
-                if (togglePressed[i] || toggleControllerPressed[i])
+                if (togglePressed[i] || (toggleControllerPressed[i] && !wasControllerPressed))
                 {
                     ToggleMask(i);
                 }

@@ -44,6 +44,11 @@ public class EnemyTests
         game.Do("send Enemy EnableHitbox");
         Assert.Contains("HIT!", game.Do("touch EnemyHitbox"));
         Assert.False(Game.Get<PlayerController>("Player").enabled);
+        // One hit a swing; the next swing's event re-arms the hitbox.
+        Assert.DoesNotContain("HIT!", game.Do("touch EnemyHitbox"));
+        game.Do("send Enemy DisableHitbox");
+        game.Do("send Enemy EnableHitbox");
+        Assert.Contains("HIT!", game.Do("touch EnemyHitbox"));
 
         // Death time 2 s, then the defeat wait 1.5 s.
         game.Do("wait 3.4");

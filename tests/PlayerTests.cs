@@ -170,6 +170,11 @@ public class PlayerTests
         game.Do("wait 1.3");
         Assert.Equal(new[] { false, false, false }, MasksOn());
         Assert.False(Game.Get<Animator>("MonsterMask").GetBool("On"));
+
+        // A held d-pad direction toggles its mask once, not again after each transition.
+        game.Do("axis DPadLeft 1 2");
+        game.Do("wait 1.3");
+        Assert.Equal(new[] { true, false, false }, MasksOn());
         Assert.Empty(Host.Errors);
     }
 

@@ -157,6 +157,9 @@ public class ProgressTests
         Assert.InRange(bestTime, 4.9f, 5f);
         Assert.Equal(0, PlayerPrefs.GetInt("BestDeaths"));
         Assert.Equal(3, PlayerPrefs.GetInt("BestScore"));
+        // The pause menu can no longer give control back.
+        game.Do("key Escape");
+        Assert.False(Shown("PauseMenu"));
 
         // A worse run: less gold, one death, over the time target (rank C).
         game.Do("send GameManager LoadScene Level");
