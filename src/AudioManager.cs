@@ -80,7 +80,7 @@ public class AudioManager : MonoBehaviour
     {
         // Each call starts an independent coroutine; two fades on the same source run together and
         // fight over its volume until the later one finishes.
-        StartCoroutine(SmoothLowerAudioCoroutine(audioSource, targetVolume, duration, mustStop));
+        StartCoroutine(SmoothChangeAudioCoroutine(audioSource, targetVolume, duration, mustStop));
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ public class AudioManager : MonoBehaviour
     /// <param name="targetVolume">The target volume to reach.</param>
     /// <param name="duration">The duration over which to change the volume.</param>
     /// <param name="mustStop">Whether the audio source must stop playing after changing the volume.</param>
-    private IEnumerator SmoothLowerAudioCoroutine(AudioSource audioSource, float targetVolume, float duration, bool mustStop)
+    private IEnumerator SmoothChangeAudioCoroutine(AudioSource audioSource, float targetVolume, float duration, bool mustStop)
     {
         // The fade starts from whatever volume the source has now, so a fade interrupted halfway
         // resumes from that level rather than jumping.
