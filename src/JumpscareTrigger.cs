@@ -35,7 +35,7 @@ public class JumpscareTrigger : Trigger
         {
             // This is reached only when TriggersLeft is greater than remJumpscares, so the divisor
             // is positive when remJumpscares is at least 0.
-            float percentage = (float)remJumpscares / (float)EnemyManager.Instance.TriggersLeft;
+            float percentage = (float)remJumpscares / EnemyManager.Instance.TriggersLeft;
             if (Random.value <= percentage)
             {
                 StartJumpscare();

@@ -21,7 +21,7 @@ public class SettingsManager : MonoBehaviour
         int muteResult = SaveSystem.Load(m_MutedDataName, 0);
         // Any nonzero stored value counts as muted; when nothing is saved, 0 is loaded and the
         // game starts unmuted.
-        isMuted = (muteResult == 0) ? false : true;
+        isMuted = muteResult != 0;
         AudioListener.volume = isMuted ? 0f : 1f;
 
         int graphicsResult = SaveSystem.Load(m_GraphicsDataName, 0);
