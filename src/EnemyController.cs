@@ -144,14 +144,13 @@ public class EnemyController : MonoBehaviour
         if (m_Animator == null) return;
 
         // Check if currently attacking
-        bool isAttackingNow = m_Animator.GetCurrentAnimatorStateInfo(0).IsName("Attack");
-        m_IsAttacking = isAttackingNow;
+        m_IsAttacking = m_Animator.GetCurrentAnimatorStateInfo(0).IsName(m_AttackTriggerName);
 
         // Velocity under m_MinMagnitude counts as idle, so small drift at the stop point does not
         // play the walk cycle.
         bool isWalking = !IsDead
             && !IsHit
-            && !isAttackingNow
+            && !m_IsAttacking
             && (m_Agent.velocity.magnitude > m_MinMagnitude);
 
         m_Animator.SetBool(m_WalkBoolName, isWalking);
